@@ -285,6 +285,7 @@ public class GameScript : MonoBehaviour
         else if (PlayerPrefs.HasKey("CASH"))
         {
             currentCash = PlayerPrefs.GetInt("CASH");
+            tempCash = currentCash;
 
             // And change the text, so it matches up!
             cashTXT.text = string.Empty + currentCash + "c";
@@ -456,8 +457,7 @@ public class GameScript : MonoBehaviour
 
         resumeLVL.interactable = false;
 
-        // Overwrites saved cash with tempCash; in free ride tempCash was never set from
-        // currentCash, so it holds 0 at this point.
+        // Saves tempCash: the cash saved at level start, plus this run's scores in score mode.
         currentCash = tempCash;
         PlayerPrefs.SetInt("CASH", currentCash);
 
@@ -511,7 +511,7 @@ public class GameScript : MonoBehaviour
         {
             // The leaderboard is opened from inside the report callback, whether or not the report
             // succeeded.
-            Social.ReportProgress(leaderboardCode, scores, (bool success) =>
+            Social.ReportScore(scores, leaderboardCode, (bool success) =>
             {
                 GameCenterPlatform.ShowLeaderboardUI(leaderboardCode,TimeScope.AllTime);
             });
@@ -580,8 +580,7 @@ public class GameScript : MonoBehaviour
             tempCash = currentCash + scores;
         }
 
-        // In free ride tempCash stays at its starting value of 0, so the label shows "0c" after
-        // the first drift.
+        // In free ride tempCash stays the cash saved at level start.
         cashTXT.text = string.Empty + tempCash + "c";
 
     }

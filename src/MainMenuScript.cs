@@ -370,6 +370,8 @@ public class MainMenuScript : MonoBehaviour {
 			PlayerPrefs.SetString ("OpenedColors", "111000000000");
 			openedColors = new bool[12];
 			openedColors[0] = true;
+			openedColors[1] = true;
+			openedColors[2] = true;
 		} else if(PlayerPrefs.HasKey ("OpenedColors")) {
 			colorsString = string.Empty;
 			colorsString = PlayerPrefs.GetString ("OpenedColors");
@@ -599,7 +601,7 @@ public class MainMenuScript : MonoBehaviour {
 			UnlockCars ();
 			UnlockColors ();
 			UnlockLevels ();
-			currentCash += tinyAmount;
+			currentCash += allAmount;
 			PlayerPrefs.SetInt ("CASH", currentCash);
 			cashTXT.text = "" + currentCash + "c";
 		} else if (purchase.Sku == SKU_TINY) {
@@ -789,7 +791,7 @@ public class MainMenuScript : MonoBehaviour {
 		if(status == 1) {
 			rated = true;
 			PlayerPrefs.SetInt("Rated", 1);
-			Application.OpenURL("market://details?id=com.com.Cyrevan.ToonyDrift");
+			Application.OpenURL("market://details?id=com.Cyrevan.ToonyDrift");
 		} else if(status == 2) {
 			PlayerPrefs.SetInt("GamesToRate", 4);
 			gamesToRate = 4;
