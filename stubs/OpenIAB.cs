@@ -53,7 +53,7 @@ namespace OnePF
         public static Action<Purchase> purchaseSucceededEvent;
         public static Action<string> purchaseFailedEvent;
 
-        // Delivers the store's answers given before this frame.
+        // Delivers the answers the store gave before this Update; those it gives meanwhile wait a frame.
         void Update()
         {
             for (int n = OpenIAB.answers.Count; n > 0; n--)
