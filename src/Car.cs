@@ -8,7 +8,7 @@ public class Car : MonoBehaviour
     // Puts the car back on its wheels: a little above where it is, upright, its heading kept.
     public void ReDrop()
     {
-        transform.position = transform.position + Vector3.up * dropHeight;
+        transform.position += Vector3.up * dropHeight;
         transform.rotation = Quaternion.Euler(0, transform.eulerAngles.y, 0);
     }
 }

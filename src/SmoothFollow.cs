@@ -25,10 +25,6 @@ public class SmoothFollow : MonoBehaviour
 
     void LateUpdate()
     {
-        if (!target)
-        {
-            return;
-        }
         Vector3 wanted = target.position - target.rotation * Vector3.forward * distance + Vector3.up * height;
         transform.position = Vector3.Lerp(transform.position, wanted, damping * Time.deltaTime);
         transform.LookAt(target);
