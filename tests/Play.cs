@@ -28,7 +28,7 @@ public abstract class Play : IDisposable
 
     protected static void Do(params string[] actions) => Array.ForEach(actions, Host.Do);
 
-    // The menu, its first frame, and the store's answers.
+    // The menu after its first frame; the store answers on the frames after it.
     protected static void StartMenu() => Host.Start();
 
     // From the menu into level 1, started.
