@@ -586,12 +586,11 @@ public class GameScript : MonoBehaviour
     }
 
         /// <summary>
-        /// The parameter hides the scores field; the value goes to the drift script and does not
-        /// change this class's total.
+        /// Hands a task's scores to the drift script, which adds them to the level's scores.
         /// </summary>
-        public void DriftTaskDoneAction(int scores)
+        public void DriftTaskDoneAction(int taskScores)
     {
-        driftScript.TaskDone(scores);
+        driftScript.TaskDone(taskScores);
     }
 
     public void tutorialPause()
